@@ -11,7 +11,6 @@ using Fenlalio.CommonLibrary.BusinessTransactions;
 using AlneDex.Entities.Marketplace.Tendering;
 using AlneDex.Entities.Marketplace.Common;
 using Fenlalio.CommonLibrary.Entities;
-using AlneDex.BLTemplate.Entities.Common.BusinessTransactions;
 using AlneDex.BLTemplate.Entities.ProcedureProfile.BusinessTransactions;
 using AlneDex.Entities.Marketplace.ProcedureProfile;
 

@@ -1,15 +1,11 @@
 using System.Transactions;
-using AlneDex.BLTemplate.Entities.Gene;
-using AlneDex.BLTemplate.Entities.ProcedureProgress;
 using AlneDex.BLTemplate.Services.Contracts.Tendering;
 using AlneDex.Entities.Marketplace.Base;
 using AlneDex.Services.Community.Contracts.Common;
-using AlneDex.Services.Community.Contracts.PurcharsesTemplate;
 using NUnit.Framework;
 using Fenlalio.CommonLibrary.BusinessTransactions;
 using Fenlalio.CommonLibrary.Common;
 using Fenlalio.CommonLibrary.Entities.Common;
-using Fenlalio.CommonLibrary.Exceptions.SOAExceptions;
 using Fenlalio.CommonLibrary.SOA;
 
 

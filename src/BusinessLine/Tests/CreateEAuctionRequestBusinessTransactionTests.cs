@@ -1,12 +1,9 @@
 using System;
 using AlneDex.BLTemplate.Entities.Eauctions;
-using AlneDex.BLTemplate.Entities.Gene;
-using AlneDex.BLTemplate.Entities.ProcedureProgress;
 using AlneDex.BLTemplate.Entities.Tendering;
 using AlneDex.BLTemplate.Services.Contracts.Eauctions;
 using AlneDex.Entities.Marketplace.Base;
 using AlneDex.Entities.Marketplace.EAuctions;
-using AlneDex.Entities.Marketplace.Localization;
 using AlneDex.Services.Marketplace.Contracts.ProcedureProfile;
 using NUnit.Framework;
 using Fenlalio.CommonLibrary.BusinessTransactions;

@@ -2,7 +2,6 @@ using System;
 using NUnit.Framework;
 using System.Transactions;
 using AlneDex.Entities.Marketplace.Base;
-using AlneDex.Entities.Marketplace.Localization;
 using AlneDex.Entities.Marketplace.References;
 using AlneDex.Entities.Marketplace.Tendering;
 using Fenlalio.CommonLibrary.BusinessTransactions;

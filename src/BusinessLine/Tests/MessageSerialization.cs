@@ -267,6 +267,19 @@ namespace AlneDex.BusinessLine.Tests
             }
         }
 
+        [Test]
+        public void MessageWithAttachmentsAsReferences()
+        {
+            var message = NewMessage();
+            var xml = SerializeMessageWithAttachmentsToXML(message);
+            StringAssert.Contains("<Attachments><References><Key>Document:", xml);
+            var read = DeserializeMessageWithAttachmentsFromXML(xml);
+            Assert.AreEqual(message, read);
+            Assert.AreEqual(1, read.Attachments.Count);
+            Assert.AreEqual(message.Attachments[0].File.Hash, read.Attachments[0].File.Hash);
+            Assert.AreEqual("sampleco", read.Attachments[0].Owners[0].Code);
+        }
+
         private string SerializeMessageWithAttachmentsToXML(Message message)
         {
             // SerializeToXml fills this dictionary with the attachments it writes out only as

@@ -1,7 +1,5 @@
-using BLTemplate.Entities.BusinessEntities;
 using Moq;
 using NUnit.Framework;
-using Fenlalio.CommonLibrary.Core.Implementation.BTM.Exp;
 
 namespace AlneDex.BusinessLine.Tests
 {

@@ -2,14 +2,10 @@ using AsposeHelper;
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
-using Fenlalio.CommonLibrary.Security.Providers;
 using Fenlalio.CommonLibrary.Common;
 using Fenlalio.CommonLibrary.Data;
-using Fenlalio.CommonLibrary.Configuration;
 using Fenlalio.CommonLibrary.Entities;
-using Fenlalio.CommonLibrary.Attributes;
 using Fenlalio.CommonLibrary.BusinessTransactions;
-using Fenlalio.CommonLibrary.BusinessServiceRunners;
 using Fenlalio.CommonLibrary.Collections;
 
 using Moq;
@@ -18,18 +14,12 @@ using NUnit.Framework;
 
 using AlneDex.BLTemplate.Entities;
 using AlneDex.BLTemplate.Services.Contracts;
-using AlneDex.BLTemplate.Entities.Attributes;
-using AlneDex.BLTemplate.Entities.WTRules;
-using AlneDex.BLTemplate.Types.SourcingCycle;
-using AlneDex.BLTemplate.Entities.Projects;
 using AlneDex.Entities.Marketplace.TenderingSupport;
 using AlneDex.BLTemplate.Entities.TenderingSupport.BusinessTransactions;
 
 using AlneDex.Services.Marketplace.Contracts;
 using AlneDex.Services.Community.Contracts;
-using AlneDex.Services.Community.Entities.Community.BusinessTransactions;
 
-using AlneDex.Entities.Community.BusinessTransactions;
 
 namespace AlneDex.Tests.BusinessLayer.Test
 {

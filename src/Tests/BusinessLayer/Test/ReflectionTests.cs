@@ -1,13 +1,10 @@
 using Aspose.Cells;
-using AlneDex.DBServer.Services.Marketplace.Test;
 using AlneDex.Entities.Marketplace;
 using NUnit.Framework;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using Fenlalio.CommonLibrary.BLContracts;
 using Fenlalio.CommonLibrary.Entities;
-using Fenlalio.CommonLibrary.Entities.CrmModule;
 using Fenlalio.CommonLibrary.Entities.Importexport;
 using Fenlalio.CommonLibrary.Helpers;
 

@@ -122,5 +122,23 @@ namespace AlneDex.BusinessLine.Tests
             Assert.AreEqual(priceEvaluation.GetMatchingScore(null, 301m), 20m);
         }
 
+        [Test]
+        public void EvaluationScaleWithoutAMatchOrAnOpenInterpolation()
+        {
+            var scale = new RelativeEvaluationScale { Name = "Gap", Intervals = new EntityList<EvaluationScaleInterval>() };
+            foreach (var ends in new[] { new decimal?[] { 0, 10 }, new decimal?[] { 20, null } })
+            {
+                scale.Intervals.Add(new EvaluationScaleInterval
+                {
+                    LeftBoundary = new EvaluationScaleIntervalBoundary { DefinitionType = BoundaryDefinitionTypeEnum.Inclusive, FixedValueNumeric = ends[0] },
+                    RightBoundary = new EvaluationScaleIntervalBoundary { DefinitionType = ends[1] == null ? BoundaryDefinitionTypeEnum.Infinite : BoundaryDefinitionTypeEnum.Inclusive, FixedValueNumeric = ends[1] },
+                    MatchingScore = new EvaluationScaleIntervalScore { DefinitionType = ScoreDefinitionTypeEnum.Interpolated, FromValueNumeric = 10, ToValueNumeric = 20 }
+                });
+            }
+            Assert.AreEqual(15m, scale.GetMatchingScore(null, 5m));
+            Assert.Throws<System.ArgumentOutOfRangeException>(() => scale.GetMatchingScore(null, 15m));
+            Assert.Throws<System.InvalidOperationException>(() => scale.GetMatchingScore(null, 25m));
+        }
+
     }
 }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Specialized;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
@@ -15,7 +17,7 @@ namespace AlneDex.BusinessLine.Tests
         {
             var request = new Mock<HttpRequestBase>();
             request.SetupGet(r => r.HttpMethod).Returns(httpMethod);
-            request.SetupGet(r => r.QueryString).Returns(HttpUtility.ParseQueryString(queryString ?? string.Empty));
+            request.SetupGet(r => r.QueryString).Returns(ParseQueryString(queryString));
             var httpContext = new Mock<HttpContextBase>();
             httpContext.SetupGet(c => c.Request).Returns(request.Object);
             httpContext.SetupGet(c => c.Session).Returns(new FakeSessionStateBag());
@@ -26,6 +28,21 @@ namespace AlneDex.BusinessLine.Tests
             var requestContext = new RequestContext(httpContext.Object, routeData);
             baseController.ControllerContext = new ControllerContext(requestContext, baseController);
             return requestContext;
+        }
+
+        /// <summary>
+        /// Parses name=value pairs; HttpUtility.ParseQueryString would, under Mono, start the web
+        /// configuration and hide the test assembly's own configuration file from later tests.
+        /// </summary>
+        private static NameValueCollection ParseQueryString(string queryString)
+        {
+            var values = new NameValueCollection();
+            foreach (string pair in (queryString ?? string.Empty).Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] parts = pair.Split(new[] { '=' }, 2);
+                values.Add(Uri.UnescapeDataString(parts[0]), parts.Length > 1 ? Uri.UnescapeDataString(parts[1]) : string.Empty);
+            }
+            return values;
         }
     }
 }

@@ -17,7 +17,6 @@ namespace Fenlalio.CommonLibrary.Entities.Documents
     /// </summary>
     public enum FileStateEnum
     {
-        Pending,
         Available
     }
 

@@ -18,7 +18,6 @@ namespace Fenlalio.CommonLibrary.Entities.Messages
     /// </summary>
     public enum MessageTypeEnum
     {
-        General,
         FinalReport
     }
 

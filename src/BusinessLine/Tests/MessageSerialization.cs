@@ -280,6 +280,18 @@ namespace AlneDex.BusinessLine.Tests
             Assert.AreEqual("sampleco", read.Attachments[0].Owners[0].Code);
         }
 
+        [Test]
+        public void AttachmentsWrittenInlineEqualTheirOriginals()
+        {
+            var message = NewMessage();
+            message.Attachments.Add(NewDocument());
+            var read = DeserializeFromXml(SerializeToXml(message));
+            Assert.AreEqual(2, read.Attachments.Count);
+            Assert.AreEqual(message.Attachments[0], read.Attachments[0]);
+            Assert.AreEqual(message.Attachments[1], read.Attachments[1]);
+            Assert.AreNotEqual(message.Attachments[0], read.Attachments[1]);
+        }
+
         private string SerializeMessageWithAttachmentsToXML(Message message)
         {
             // SerializeToXml fills this dictionary with the attachments it writes out only as

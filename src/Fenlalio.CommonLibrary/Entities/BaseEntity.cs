@@ -23,6 +23,8 @@ namespace Fenlalio.CommonLibrary.Entities
     {
         private Guid instanceKey = Guid.NewGuid();
 
+        private bool markedNew;
+
         public long Id { get; set; }
 
         public int VersionNumber { get; set; }
@@ -64,6 +66,7 @@ namespace Fenlalio.CommonLibrary.Entities
             Id = 0;
             VersionNumber = 0;
             instanceKey = Guid.NewGuid();
+            markedNew = true;
             PropertyInfo property = GetType().GetProperty("UniqueIdentifier");
             if (property != null && property.PropertyType == typeof(Guid))
             {
@@ -75,15 +78,32 @@ namespace Fenlalio.CommonLibrary.Entities
             }
         }
 
+        /// <summary>
+        /// Equal when of one type and with one extended key; two entities that have no business
+        /// key, no stored Id and were not marked new are equal when their XML forms are the same.
+        /// </summary>
         public override bool Equals(object obj)
         {
             var other = obj as BaseEntity;
-            return other != null && other.GetType() == GetType() && other.GetExtendedEntityKey() == GetExtendedEntityKey();
+            if (other == null || other.GetType() != GetType())
+            {
+                return false;
+            }
+            if (IsKnownByValue() && other.IsKnownByValue())
+            {
+                return other.ToXml() == ToXml();
+            }
+            return other.GetExtendedEntityKey() == GetExtendedEntityKey();
         }
 
         public override int GetHashCode()
         {
-            return GetExtendedEntityKey().GetHashCode();
+            return (IsKnownByValue() ? ToXml() : GetExtendedEntityKey()).GetHashCode();
+        }
+
+        private bool IsKnownByValue()
+        {
+            return !markedNew && Id == 0 && GetBusinessKey() == null;
         }
 
         internal BaseEntity CopyTree(bool asNew)
@@ -144,12 +164,17 @@ namespace Fenlalio.CommonLibrary.Entities
                 throw new InvalidOperationException(GetType().Name + " has no identifier to be stored under.");
             }
             VersionNumber++;
+            Id = EntityStore.Save(entityType, key, ToXml());
+        }
+
+        private string ToXml()
+        {
             var xml = new StringBuilder();
             using (XmlWriter writer = XmlWriter.Create(xml, new XmlWriterSettings { OmitXmlDeclaration = true }))
             {
                 SerializeToXml(writer, null);
             }
-            Id = EntityStore.Save(entityType, key, xml.ToString());
+            return xml.ToString();
         }
 
         #endregion

@@ -3,6 +3,7 @@ using AlneDex.Entities.Marketplace;
 using NUnit.Framework;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using Fenlalio.CommonLibrary.Entities;
 using Fenlalio.CommonLibrary.Entities.Importexport;
@@ -207,7 +208,7 @@ namespace AlneDex.Tests.BusinessLayer.Test
                                 else if (parseObj.GetType() == typeof(DateTime))
                                 {
                                     DateTime res;
-                                    if (DateTime.TryParse(parseObj.ToString(), out res))
+                                    if (DateTime.TryParse(((DateTime)parseObj).ToString("o"), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out res))
                                     {
                                         parseObj = res;
                                     }

@@ -40,10 +40,9 @@ namespace AlneDex.BusinessLine.Tests
                 ClientApplicationDateTime = DateTime.UtcNow
             };
 
-            // The constructor is kept for its side effect of setting
-            // BusinessTransaction.CurrentContext, which teardown disposes; the local itself is
-            // unused.
-            BusinessTransaction BT = new BusinessTransaction(fromModule, applicationInfo,
+            // The constructor is called for its side effect of setting
+            // BusinessTransaction.CurrentContext, which teardown disposes.
+            new BusinessTransaction(fromModule, applicationInfo,
                             new SessionInfo
                             {
                                 ResponsibleUser = CommonSettings.SystemUserCode,
@@ -163,7 +162,7 @@ namespace AlneDex.BusinessLine.Tests
 
             Console.WriteLine(DateTime.UtcNow);
 
-            AlneDex.Services.Community.Contracts.Tendering.ContractNoticeDataContract procedureProfileDDCReturned = null;
+            AlneDex.Services.Community.Contracts.Tendering.ContractNoticeDataContract contractNoticeDataContractReturned = null;
 
             // Read back through a different service contract to confirm the notice is visible
             // there under the same identifier.
@@ -177,13 +176,13 @@ namespace AlneDex.BusinessLine.Tests
                         Notice = contractNoticeDataContractToCreate.UniqueIdentifier
                     };
                 AlneDex.BLTemplate.Services.Contracts.Tendering.InitContractNoticeViewModelResponseMessage initContractNoticeViewModelResponseMessage = clientProxyForTender.InitContractNoticeViewModel(initContractNoticeViewModelRequestMessage);
-                procedureProfileDDCReturned = initContractNoticeViewModelResponseMessage.CurrentNotice;
+                contractNoticeDataContractReturned = initContractNoticeViewModelResponseMessage.CurrentNotice;
             }
 
-            Assert.IsNotNull(procedureProfileDDCReturned);
+            Assert.IsNotNull(contractNoticeDataContractReturned);
             // Both the notice and request identifiers must round-trip unchanged.
-            Assert.AreEqual(procedureProfileDDCReturned.UniqueIdentifier, contractNoticeDataContractToCreate.UniqueIdentifier);
-            Assert.AreEqual(procedureProfileDDCReturned.RequestUniqueIdentifier, contractNoticeDataContractToCreate.RequestUniqueIdentifier);
+            Assert.AreEqual(contractNoticeDataContractReturned.UniqueIdentifier, contractNoticeDataContractToCreate.UniqueIdentifier);
+            Assert.AreEqual(contractNoticeDataContractReturned.RequestUniqueIdentifier, contractNoticeDataContractToCreate.RequestUniqueIdentifier);
 
             Console.WriteLine(DateTime.UtcNow);
 

@@ -32,9 +32,9 @@ namespace AlneDex.BusinessLine.Tests
                 ClientApplicationDateTime = DateTime.UtcNow
             };
 
-            // Kept for its side effect of setting BusinessTransaction.CurrentContext, which
+            // Called for its side effect of setting BusinessTransaction.CurrentContext, which
             // teardown disposes.
-            BusinessTransaction BT = new BusinessTransaction(fromModule, applicationInfo,
+            new BusinessTransaction(fromModule, applicationInfo,
                             new SessionInfo
                             {
                                 ResponsibleUser = CommonSettings.SystemUserCode,

@@ -84,7 +84,7 @@ namespace AlneDex.BusinessLine.Tests
                 var supplierUser     = AlneDex.Entities.Marketplace.References.UserRef.Repository.GetUserRefByCode(supplierUserCode);
                 var supplierCompany  = AlneDex.Entities.Marketplace.References.CompanyRef.Repository.GetCompanyRefsByCode(new List<string>() { supplierCompanyCode }).First();
 
-                AlneDex.Entities.Marketplace.ProcedureProfile.StepMetaData firstStep = null;
+                AlneDex.Entities.Marketplace.ProcedureProfile.StepMetaData currentStep = null;
                 BuyerDossier           buyerDossier  = null;
                 // The operation is created before the profile instance and is attached to the
                 // dossier later.
@@ -111,9 +111,9 @@ namespace AlneDex.BusinessLine.Tests
 
                     transaction.Execute();
 
-                    firstStep = transaction.Output.FirstStep;
+                    currentStep = transaction.Output.FirstStep;
                 }
-                Assert.IsNotNull(firstStep);
+                Assert.IsNotNull(currentStep);
 
 
                 applicationInfo = new Fenlalio.CommonLibrary.BusinessTransactions.ApplicationInfo
@@ -129,21 +129,21 @@ namespace AlneDex.BusinessLine.Tests
                     transaction.Input = new AlneDex.BLTemplate.Entities.Tendering.BusinessTransactions.InitBuyerDossierEditModelBusinessTransactionInput();
                     // The PPI and document name from the first step link the new dossier to the
                     // profile instance started above.
-                    transaction.Input.PPI = firstStep.PPI;
+                    transaction.Input.PPI = currentStep.PPI;
                     transaction.Input.ProfileName = "AjusteDireto";
-                    transaction.Input.DocUniqueName = firstStep.DocUniqueName;
+                    transaction.Input.DocUniqueName = currentStep.DocUniqueName;
 
                     transaction.Execute();
 
                     // The step from the initialisation replaces the one from the profile start.
                     // From here on the PPI and document name come from the step this transaction
                     // returned.
-                    firstStep = transaction.Output.CurrentStep;
+                    currentStep = transaction.Output.CurrentStep;
 
                     // The dossier is tied to the same profile instance and document as the current
                     // step, so the later save and the PPI lookup resolve to this instance.
-                    transaction.Output.CurrentDossier.PPI = firstStep.PPI;
-                    transaction.Output.CurrentDossier.ProfileDocUniqueName = firstStep.DocUniqueName;
+                    transaction.Output.CurrentDossier.PPI = currentStep.PPI;
+                    transaction.Output.CurrentDossier.ProfileDocUniqueName = currentStep.DocUniqueName;
                     transaction.Output.CurrentDossier.Name = "Dossier Unit Test";
                     transaction.Output.CurrentDossier.Description = "Unit Test";
                     transaction.Output.CurrentDossier.State = "InEdition";
@@ -161,7 +161,7 @@ namespace AlneDex.BusinessLine.Tests
                 buyerDossier.State = "Approved";
                 // The executed option tells the save which transition to take from the current
                 // step. The next step it returns is then used to create the request.
-                firstStep.ExecutedOptionName = "Finish";
+                currentStep.ExecutedOptionName = "Finish";
 
                 applicationInfo = new Fenlalio.CommonLibrary.BusinessTransactions.ApplicationInfo
                 {
@@ -174,14 +174,14 @@ namespace AlneDex.BusinessLine.Tests
                                                                                       new Fenlalio.CommonLibrary.BusinessTransactions.ProcessInfo()))
                 {
                     transaction.Input = new AlneDex.BLTemplate.Entities.Tendering.BusinessTransactions.SaveBuyerDossierBusinessTransactionInput();
-                    transaction.Input.CurrentStep = firstStep;
+                    transaction.Input.CurrentStep = currentStep;
                     transaction.Input.Dossier = buyerDossier;
 
                     transaction.Execute();
 
                     // Both the step and the dossier are replaced by the saved versions. The unique
                     // identifier checked below exists only on the saved dossier.
-                    firstStep = transaction.Output.NextStep;
+                    currentStep = transaction.Output.NextStep;
                     buyerDossier = transaction.Output.SavedDossier;
                 }
 
@@ -204,7 +204,7 @@ namespace AlneDex.BusinessLine.Tests
                                                                                       new Fenlalio.CommonLibrary.BusinessTransactions.ProcessInfo()))
                 {
                     transaction.Input = new AlneDex.BLTemplate.Entities.Tendering.BusinessTransactions.CreateProcedureRequestBusinessTransactionInput();
-                    transaction.Input.PPI = firstStep.PPI;
+                    transaction.Input.PPI = currentStep.PPI;
                     // The request is created under the saved dossier's identifier and the PPI of
                     // the step returned by the dossier save.
                     transaction.Input.BuyerDossierUniqueIdentifier = buyerDossier.UniqueIdentifier;
@@ -219,7 +219,7 @@ namespace AlneDex.BusinessLine.Tests
                     // request is loaded.
                     party = request.OriginatorParty;
 
-                    firstStep = transaction.Output.NextStep;
+                    currentStep = transaction.Output.NextStep;
                 }
                 Assert.IsNotNull(request);
                 Assert.IsNotNull(party);
@@ -228,7 +228,7 @@ namespace AlneDex.BusinessLine.Tests
                 // applied only by the save below.
                 request.State = "Approved";
 
-                firstStep.ExecutedOptionName = "Finish";
+                currentStep.ExecutedOptionName = "Finish";
 
                 applicationInfo = new Fenlalio.CommonLibrary.BusinessTransactions.ApplicationInfo
                 {
@@ -242,11 +242,11 @@ namespace AlneDex.BusinessLine.Tests
                 {
                     transaction.Input = new AlneDex.BLTemplate.Entities.Tendering.BusinessTransactions.SaveProcedureRequestBusinessTransactionInput();
                     transaction.Input.Request = request;
-                    transaction.Input.CurrentStep = firstStep;
+                    transaction.Input.CurrentStep = currentStep;
 
                     transaction.Execute();
 
-                    firstStep = transaction.Output.NextStep;
+                    currentStep = transaction.Output.NextStep;
                     // The saved request replaces the local one, so the lot count below is read
                     // from what the save returned.
                     request = transaction.Output.SavedRequest;

@@ -16,7 +16,7 @@ namespace AlneDex.Tests.BusinessLayer.Test
     {
         #region "PRIVATE FIELDS"
 
-        private const string Marketplace_ASSEMBLY = "AlneDex.Entities.Marketplace";
+        private const string MarketplaceAssemblyName = "AlneDex.Entities.Marketplace";
 
         #endregion
 
@@ -39,11 +39,11 @@ namespace AlneDex.Tests.BusinessLayer.Test
             ImpExpConfigEntityProperty.ConvertFromXml(config.XmlDefinition, config.EntityProperties);
 
             // dynamically load the business entity type
-            Assembly asm = Assembly.Load(Marketplace_ASSEMBLY);
+            Assembly asm = Assembly.Load(MarketplaceAssemblyName);
 
             // The type name is built as the assembly name plus the KeyOwner path. If that name
             // does not resolve, the export is skipped entirely.
-            Type entityType = asm.GetType(Marketplace_ASSEMBLY + "." + "Crm.Lead");
+            Type entityType = asm.GetType(MarketplaceAssemblyName + "." + config.KeyOwner);
 
             if (entityType != null)
             {
@@ -54,9 +54,9 @@ namespace AlneDex.Tests.BusinessLayer.Test
                 PropertyInfo propInfo = entityType.GetProperty("Repository",
                        BindingFlags.Static | BindingFlags.Public | BindingFlags.Instance | BindingFlags.FlattenHierarchy);
 
-                Type repoInfo = propInfo.PropertyType;
+                Type repositoryType = propInfo.PropertyType;
 
-                MethodInfo methodAll = repoInfo.GetMethod("GetAll", Type.EmptyTypes);
+                MethodInfo methodAll = repositoryType.GetMethod("GetAll", Type.EmptyTypes);
 
                 MethodInfo methodInfo = propInfo.GetGetMethod();
 
@@ -157,9 +157,9 @@ namespace AlneDex.Tests.BusinessLayer.Test
             object propObj = null;
             ImpExpConfigMapping mapping = null;
 
-            foreach (ImpExpConfigEntityProperty propInfo in propertiesTree)
+            foreach (ImpExpConfigEntityProperty entityProperty in propertiesTree)
             {
-                PropertyInfo propertyInfo = obj.GetType().GetProperty(propInfo.PropertyName, BindingFlags.Public
+                PropertyInfo propertyInfo = obj.GetType().GetProperty(entityProperty.PropertyName, BindingFlags.Public
                                | BindingFlags.Instance);
                 if (propertyInfo != null)
                 {
@@ -188,7 +188,7 @@ namespace AlneDex.Tests.BusinessLayer.Test
                         // Nested objects are walked with the dotted prefix extended, so Owner's
                         // UserName is matched against the mapping "Owner.UserName". Only this
                         // property's own child list is passed down.
-                        RenderPropertyValues(parentObjectName + propertyInfo.Name + ".", propObj, exportRowIndex, mappings, propInfo.ObjectPropertiesList, cells);
+                        RenderPropertyValues(parentObjectName + propertyInfo.Name + ".", propObj, exportRowIndex, mappings, entityProperty.ObjectPropertiesList, cells);
                     }
                     else
                     {
@@ -202,8 +202,7 @@ namespace AlneDex.Tests.BusinessLayer.Test
                             {
                                 if (parseObj.GetType() == typeof(string))
                                 {
-                                    string parseString = parseObj.ToString();
-
+                                    // A string is written as it is.
                                 }
                                 else if (parseObj.GetType() == typeof(DateTime))
                                 {
@@ -217,7 +216,7 @@ namespace AlneDex.Tests.BusinessLayer.Test
                                         parseObj = null;
                                     }
                                 }
-                                else if (parseObj.GetType() == typeof(int) || parseObj.GetType() == typeof(Int16) || parseObj.GetType() == typeof(int) || parseObj.GetType() == typeof(Int64))
+                                else if (parseObj.GetType() == typeof(int) || parseObj.GetType() == typeof(Int16) || parseObj.GetType() == typeof(Int64))
                                 {
                                     Int64 res;
                                     if (Int64.TryParse(parseObj.ToString(), out res))

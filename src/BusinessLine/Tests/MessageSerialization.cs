@@ -139,7 +139,7 @@ namespace AlneDex.BusinessLine.Tests
 
         #endregion
 
-        #region Commom Methods
+        #region Common Methods
 
         private Message NewMessage()
         {
@@ -363,6 +363,6 @@ namespace AlneDex.BusinessLine.Tests
         }
 
 
-        #endregion Commom Methods
+        #endregion Common Methods
     }
 }

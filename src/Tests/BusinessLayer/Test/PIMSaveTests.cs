@@ -49,7 +49,7 @@ namespace AlneDex.Tests.BusinessLayer.Test
             {
                 // The save runs inside the transaction's using block so it happens while the
                 // transaction is still open.
-                MultipleChoiceQuestion.SupplierRepository.Save(PIMGenerated); ;
+                MultipleChoiceQuestion.SupplierRepository.Save(PIMGenerated);
             }
             // Reloads from the repository with the same arguments, so the check reads saved state
             // rather than the in-memory object.
